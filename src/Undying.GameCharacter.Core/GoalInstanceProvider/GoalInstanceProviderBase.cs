@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Undying
+{
+    public abstract class GoalInstanceProviderBase : MonoBehaviour
+    {
+        public abstract GoalInstance CreateGoalInstance(SGoap.Goal goal);
+    }
+}

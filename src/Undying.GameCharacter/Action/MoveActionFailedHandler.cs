@@ -1,0 +1,7 @@
+namespace Undying
+{
+    public interface IMoveActionFailedHandler
+    {
+        void OnMoveActionFailed(IPerformingAction nextAction);
+    }
+}
