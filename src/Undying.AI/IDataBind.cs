@@ -1,0 +1,4 @@
+public interface IDataBind<T>
+{
+    void Bind(T context);
+}

@@ -1,0 +1,6 @@
+namespace Undying
+{
+    public interface IAttackTarget
+    {
+    }
+}

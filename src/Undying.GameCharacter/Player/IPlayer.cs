@@ -1,0 +1,6 @@
+namespace Undying.GameCharacter.Player
+{
+    public interface IPlayer
+    {
+    }
+}
