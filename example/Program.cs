@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using SGoap;
 using Undying;
+using Undying.Constants;
+using Undying.GameCharacter.Partner;
 using UnityAtoms.BaseAtoms;
 using UnityEngine;
 using UnityEngine.AI;
@@ -20,6 +22,7 @@ public static class Program
         agent.Goals = new List<Goal>
         {
             new Goal { Key = "Craft", Priority = 3 },
+            new Goal { Key = "Investigate", Priority = 2 },
             new Goal { Key = "Idle", Priority = 1 }
         };
 
@@ -27,12 +30,22 @@ public static class Program
         var homeSensor = Engine.Set(sensors.AddComponent<HomeSensor>(), "homeLevels", new[] { "Home" },
             "levelIdVariable", new StringVariable { Value = "Home" }, "atHomeVariable", new BoolVariable());
         var craftSensor = sensors.AddComponent<CraftSensor>();
+        var searchPointSensor = sensors.AddComponent<SearchPointSensor>();
+
+        var pointOfInterest = new GameObject("PointOfInterest") { layer = GameConstants.ACTOR_LAYER };
+        pointOfInterest.transform.position = new Vector3(2f, 0f, 0f);
+        pointOfInterest.AddComponent<Collider>();
+        pointOfInterest.AddComponent<PointOfInterest>();
 
         var hover = Engine.Set(Child(cody, "HoverAround").AddComponent<HoverAroundAction>(), "cooldownTime", 5f);
-        hover.AfterEffects = new[] { "Idle" };
-        hover.UsableEvaluators = new UsableEvaluator[] { Usable<GoalUsableEvaluator>(hover, "possibleGoals", new[] { "Idle" }) };
+        hover.AfterEffects = new[] { "Investigate" };
+        hover.UsableEvaluators = new UsableEvaluator[] { Usable<SensorUsableEvaluator>(hover, "sensors",
+            new List<AIBasicSensor> { searchPointSensor }) };
 
         var hangAround = Engine.Set(Child(cody, "HangAround").AddComponent<HangAroundAction>(), "stayTime", 3f);
+        var holdHands = new BoolReference();
+        Engine.Set(hangAround, "canAbortEvaluator",
+            Usable<HoldHandsFollowAbortEvaluator>(hangAround, "forceHoldHandsVariable", holdHands));
         hangAround.AfterEffects = new[] { "Idle" };
         hangAround.UsableEvaluators = new UsableEvaluator[] { Usable<SensorUsableEvaluator>(hangAround, "sensors",
             new List<AIBasicSensor> { homeSensor }) };
@@ -44,26 +57,31 @@ public static class Program
         craft.UsableEvaluators = new UsableEvaluator[] { Usable<SensorUsableEvaluator>(craft, "sensors",
             new List<AIBasicSensor> { craftSensor }) };
 
+        var events = new (float time, string text, System.Action act)[]
+        {
+            (10f, "the player holds Cody's hand", () => holdHands.Value = true),
+            (12f, "Cody is given a craft target", () => agent.SetGoalTarget("Craft", craftObject)),
+            (15f, "the player lets go of Cody's hand", () => holdHands.Value = false),
+            (22f, "Cody's craft target is cleared", () => agent.ClearAllGoalTarget())
+        };
         var printed = "";
         while (Time.time < 30f)
         {
-            if (Math.Abs(Time.time - 12f) < 0.01f)
+            foreach (var (time, text, act) in events)
             {
-                Console.WriteLine("t=12.0 Cody is given a craft target");
-                agent.SetGoalTarget("Craft", craftObject);
-            }
-
-            if (Math.Abs(Time.time - 20f) < 0.01f)
-            {
-                Console.WriteLine("t=20.0 Cody's craft target is cleared");
-                agent.ClearAllGoalTarget();
+                if (Math.Abs(Time.time - time) < 0.01f)
+                {
+                    Console.WriteLine($"t={time:F1} {text}");
+                    act();
+                }
             }
 
             Engine.Frame(0.1f);
             var line = $"Cody: goal {agent.CurrentGoal?.Key ?? "-"}, action {agent.CurrentAction?.name ?? "-"}";
             if (line != printed)
             {
-                Console.WriteLine($"t={Time.time:F1} {line} at {cody.transform.position}");
+                Console.WriteLine($"t={Time.time:F1} {line} at {cody.transform.position} (point of interest " +
+                                  $"sensed: {searchPointSensor.HasInvestigateTarget}, hang around can abort: {hangAround.CanAbort()})");
                 printed = line;
             }
         }

@@ -15,7 +15,7 @@ public abstract class AIBasicAction : SGoap.Action, IDataBind<AIAgent>
 
     public override bool CanAbort()
     {
-        return false;
+        return canAbortEvaluator != null && canAbortEvaluator.Evaluate(agent);
     }
 
     public void Bind(AIAgent context)

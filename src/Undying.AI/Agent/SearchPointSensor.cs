@@ -31,6 +31,8 @@ public class SearchPointSensor : AIBasicSensor, IDataBind<ObstacleAvoidanceAgent
 
     private void Update()
     {
+        InvestigateTarget = SearchSurroundingPointOfInterest();
+        HasInvestigateTarget = InvestigateTarget != null;
     }
 
     private IPointOfInterest SearchSurroundingPointOfInterest()
