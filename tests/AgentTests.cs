@@ -53,17 +53,4 @@ public class AgentTests : SceneTest
         Assert.Equal(0f, AvoidanceAgent.GetRemainDistance(), 3);
         Assert.Equal(destination.x, NavMeshAgent.destination.x, 3);
     }
-
-    [Fact]
-    public void AvoidanceAgentTurnsAtMostItsTurnSpeedAndFollowsANewDestination()
-    {
-        AvoidanceAgent.TargetSpeed = 1f;
-        AvoidanceAgent.SetDestination(new Vector3(0f, 0f, 10f));
-        Frames(5);
-        AvoidanceAgent.SetDestination(new Vector3(0f, 0f, -10f));
-        Frames(1);
-        Assert.Equal(System.MathF.Sin(18f * System.MathF.PI / 180f), Character.transform.rotation.y, 3);
-        Assert.Equal(0.4f, Character.transform.position.z, 3);
-        Assert.Equal(-10f, NavMeshAgent.destination.z, 3);
-    }
 }

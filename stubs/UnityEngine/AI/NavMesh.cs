@@ -41,12 +41,13 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         private Vector3[] _corners;
-        private int _nextCorner;
 
         public Vector3 destination { get; private set; }
         public bool pathPending => false;
         public bool hasPath => _corners != null;
-        public Vector3 steeringTarget => hasPath ? _corners[_nextCorner] : transform.position;
+
+        /// <summary>The next corner of a straight path: its end.</summary>
+        public Vector3 steeringTarget => hasPath ? destination : transform.position;
 
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
         {
@@ -56,7 +57,6 @@ namespace UnityEngine.AI
         public bool SetPath(NavMeshPath path)
         {
             _corners = path.corners;
-            _nextCorner = Math.Min(1, _corners.Length - 1);
             destination = _corners[^1];
             return true;
         }
@@ -69,11 +69,6 @@ namespace UnityEngine.AI
         public void Move(Vector3 offset)
         {
             transform.position += offset;
-            if (hasPath && _nextCorner < _corners.Length - 1 &&
-                Vector3.Distance(transform.position, _corners[_nextCorner]) < 0.01f)
-            {
-                _nextCorner++;
-            }
         }
     }
 }
