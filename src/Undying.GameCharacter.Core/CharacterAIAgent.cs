@@ -57,11 +57,6 @@ namespace Undying
                 if (goalInstance.GoalConditionFit && goalInstance.NeedPerformImmediately &&
                     goalInstance.Priority > currentPriority)
                 {
-                    if (CurrentGoal != null)
-                    {
-                        var tempKey = CurrentGoal.Key;
-                    }
-
                     _needForceReplanGoalList.Add(goal);
                     break;
                 }
