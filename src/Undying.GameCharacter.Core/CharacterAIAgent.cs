@@ -97,12 +97,12 @@ namespace Undying
 
         private void HandleDataBind()
         {
-            foreach (var iData in GetComponentsInChildren<global::IDataBind<CharacterAIAgent>>(true))
+            foreach (var iData in GetComponentsInChildren<IDataBind<CharacterAIAgent>>(true))
             {
                 iData.Bind(this);
             }
 
-            foreach (var iData in GetComponentsInChildren<global::IDataBind<IPartner>>(true))
+            foreach (var iData in GetComponentsInChildren<IDataBind<IPartner>>(true))
             {
                 iData.Bind(GetComponent<IPartner>());
             }

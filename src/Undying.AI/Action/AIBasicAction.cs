@@ -11,7 +11,7 @@ public abstract class AIBasicAction : SGoap.Action, IDataBind<AIAgent>
     private UsableEvaluator canAbortEvaluator;
 
     protected Agent agent;
-    protected AIAgent Agent => (agent as AIAgent)!;
+    protected AIAgent Agent => agent as AIAgent;
 
     public override bool CanAbort()
     {
