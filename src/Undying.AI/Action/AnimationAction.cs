@@ -36,7 +36,7 @@ public class AnimationAction : AIBasicAction, IDataBind<IPartner>, IDataBind<Obs
 
     public override bool PrePerform()
     {
-        animationPlayer.Play(new CancellationToken(), (IPlayer)partner);
+        animationPlayer.Play(CancellationToken.None, (IPlayer)partner);
         return true;
     }
 

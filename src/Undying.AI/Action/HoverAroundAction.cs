@@ -37,12 +37,12 @@ public class HoverAroundAction : AIBasicAction, IDataBind<ObstacleAvoidanceAgent
             return false;
         }
 
-        var randomCorrect = Random.insideUnitSphere;
-        randomCorrect.y = 0f;
+        var randomOffset = Random.insideUnitSphere;
+        randomOffset.y = 0f;
         var randomScale = Random.Range(1f, 3f);
 
         var currentPosition = transform.position;
-        var randomPosition = currentPosition + (randomCorrect * randomScale);
+        var randomPosition = currentPosition + (randomOffset * randomScale);
 
         if (NavMesh.CalculatePath(currentPosition, randomPosition, NavMesh.AllAreas, navMeshPath))
         {
